@@ -19,4 +19,45 @@ using The_Wanderer;
 
 namespace The_Wanderer
 {
+    public partial class tail
+    {
+        private void PlayerGraphics_Update(On.PlayerGraphics.orig_Update orig, PlayerGraphics self)
+        {
+            orig(self);
+            bool playerFlag = self.player.slugcatStats.name == Plugin.YourSlugID;
+            if (playerFlag)
+            {
+                // The game's update moves only the segments it built itself; the custom tail hangs
+                // from the hips and each segment follows the one before it.
+                self.tail[0].connectedPoint = self.player.bodyChunks[1].pos;
+                for (int i = 0; i < self.tail.Length; i++)
+                {
+                    self.tail[i].Update();
+                }
+            }
+        }
+    }
+
+    public partial class SimpleSwimTail
+    {
+        private int swimFrame;
+
+        private void UpdateTailInWater(On.PlayerGraphics.orig_Update orig, PlayerGraphics self)
+        {
+            orig(self);
+            bool playerFlag = self.player.slugcatStats.name == Plugin.YourSlugID && self.player.bodyMode == Player.BodyModeIndex.Swimming;
+            if (playerFlag)
+            {
+                // A push across the body that swings back and forth over the frames and grows
+                // toward the tip, like a fin.
+                swimFrame++;
+                Vector2 along = RWCustom.Custom.DirVec(self.player.bodyChunks[1].pos, self.player.bodyChunks[0].pos);
+                Vector2 side = new Vector2(-along.y, along.x) * Mathf.Sin(swimFrame * 0.5f);
+                for (int i = 0; i < self.tail.Length; i++)
+                {
+                    self.tail[i].vel += side * (0.5f * (i + 1));
+                }
+            }
+        }
+    }
 }

@@ -371,9 +371,21 @@ namespace The_Wanderer
 
         private void Player_Die(On.Player.orig_Die orig, Player self)
         {
+            bool keepAlive = Didntdie.TryGet(self, out var didntDie) && didntDie;
+            if (keepAlive)
+            {
+                return;
+            }
+            bool wasAlive = !self.dead;
+            orig(self);
 
             if (self.dead)
             {
+                bool explodeFlag = wasAlive && ExplodeOnDeath.TryGet(self, out var explode) && explode;
+                if (explodeFlag)
+                {
+                    Blast(self);
+                }
             }
         }
 
@@ -381,20 +393,13 @@ namespace The_Wanderer
         {
             orig(self, eu);
 
-            Room room = self.room;
-            Vector2 vector = self.mainBodyChunk.pos;
             if (self.slugcatStats.name == YourSlugID)
             {
                 // The explosion only triggers while something holds the player, letting the K key
                 // work as a way to escape a grab.
                 if (Input.GetKeyDown(KeyCode.K) && self.grabbedBy.Count > 0 && !self.dead)
                 {
-                    // The player is passed as the source so the blast is attributed to them.
-                    room.AddObject(new Explosion(room, self, vector, 2
-                        , 50f, 2f, 0.1f, 150f, 0f
-                        , self, 0.7f, 100f, 0.0f));
-                    room.AddObject(new ExplosionSpikes(room, vector, 3, 35f, 5f, 5f, 15f, Color.white));
-                    room.PlaySound(SoundID.Slugcat_Super_Jump, vector);
+                    Blast(self);
 
 
 
@@ -407,6 +412,19 @@ namespace The_Wanderer
 
             }
 
+        }
+
+        // The blast of the K key and of explode_on_death, at the player's body.
+        static void Blast(Player self)
+        {
+            Room room = self.room;
+            Vector2 vector = self.mainBodyChunk.pos;
+            // The player is passed as the source so the blast is attributed to them.
+            room.AddObject(new Explosion(room, self, vector, 2
+                , 50f, 2f, 0.1f, 150f, 0f
+                , self, 0.7f, 100f, 0.0f));
+            room.AddObject(new ExplosionSpikes(room, vector, 3, 35f, 5f, 5f, 15f, Color.white));
+            room.PlaySound(SoundID.Slugcat_Super_Jump, vector);
         }
 
 
