@@ -98,7 +98,7 @@ public static class Host
         {
             case "jump": player.Jump(); return 0;
             case "die": player.Die(); return 0;
-            case "stun": player.Stun(int.Parse(next)); return 1;
+            case "stun" when int.TryParse(next, out int stun): player.Stun(stun); return 1;
             case "grab": player.grabbedBy.Add(new Creature.Grasp(new Lizard(scene.NewCreature(), scene.world), player)); return 0;
             case "release": player.grabbedBy.Clear(); return 0;
             case "swim": player.bodyMode = Player.BodyModeIndex.Swimming; return 0;
@@ -110,11 +110,11 @@ public static class Host
                 scene.room.AddObject(lizard);
                 Console.WriteLine($"lizard: spawnDataEvil {lizard.spawnDataEvil}");
                 return 0;
-            case "pick" when next == "spear" || next == "rock" || next == "bomb":
-                Console.WriteLine($"pick {next}: {player.Grabability(NewWeapon(scene, next))}");
+            case "pick" when NewWeapon(scene, next) is Weapon held:
+                Console.WriteLine($"pick {next}: {player.Grabability(held)}");
                 return 1;
-            case "throw" when next == "spear" || next == "rock" || next == "bomb":
-                Throw(scene, NewWeapon(scene, next));
+            case "throw" when NewWeapon(scene, next) is Weapon thrown:
+                Throw(scene, thrown);
                 return 1;
         }
         if (word.Length > 1)
@@ -124,7 +124,8 @@ public static class Host
         return 0;
     }
 
-    static Weapon NewWeapon(Scene scene, string kind) => kind == "spear" ? new Spear(null, scene.world) : kind == "rock" ? new Rock(null, scene.world) : (Weapon)new ScavengerBomb(null, scene.world);
+    // A weapon of the kind named, null for another word.
+    static Weapon NewWeapon(Scene scene, string kind) => kind == "spear" ? new Spear(null, scene.world) : kind == "rock" ? new Rock(null, scene.world) : kind == "bomb" ? new ScavengerBomb(null, scene.world) : null;
 
     // The player throws the weapon forward at speed 10.
     static void Throw(Scene scene, Weapon weapon)
