@@ -34,6 +34,25 @@ public class Scene
 
     public AbstractCreature NewCreature() => new AbstractCreature(world, new WorldCoordinate(0, 10, 5), game.GetNewID());
 
+    // A lizard grabs the player.
+    public Lizard GrabPlayer()
+    {
+        var lizard = new Lizard(NewCreature(), world);
+        player.grabbedBy.Add(new Creature.Grasp(lizard, player));
+        return lizard;
+    }
+
+    // The player throws the weapon forward from its body at speed 10.
+    public T Throw<T>(T weapon) where T : Weapon
+    {
+        weapon.firstChunk.HardSetPosition(player.mainBodyChunk.pos);
+        weapon.firstChunk.vel = new Vector2(10f * player.flipDirection, 0f);
+        weapon.thrownBy = player;
+        weapon.ChangeMode(Weapon.Mode.Thrown);
+        room.AddObject(weapon);
+        return weapon;
+    }
+
     // One frame with these keys held: the room's update, then the camera's draw.
     public void Frame(params string[] keys)
     {
@@ -99,7 +118,7 @@ public static class Host
             case "jump": player.Jump(); return 0;
             case "die": player.Die(); return 0;
             case "stun" when int.TryParse(next, out int stun): player.Stun(stun); return 1;
-            case "grab": player.grabbedBy.Add(new Creature.Grasp(new Lizard(scene.NewCreature(), scene.world), player)); return 0;
+            case "grab": scene.GrabPlayer(); return 0;
             case "release": player.grabbedBy.Clear(); return 0;
             case "swim": player.bodyMode = Player.BodyModeIndex.Swimming; return 0;
             case "stand": player.bodyMode = Player.BodyModeIndex.Stand; player.animation = Player.AnimationIndex.None; return 0;
@@ -127,19 +146,13 @@ public static class Host
     // A weapon of the kind named, null for another word.
     static Weapon NewWeapon(Scene scene, string kind) => kind == "spear" ? new Spear(null, scene.world) : kind == "rock" ? new Rock(null, scene.world) : kind == "bomb" ? new ScavengerBomb(null, scene.world) : null;
 
-    // The player throws the weapon forward at speed 10.
     static void Throw(Scene scene, Weapon weapon)
     {
-        Player player = scene.player;
-        weapon.firstChunk.HardSetPosition(player.mainBodyChunk.pos);
-        weapon.firstChunk.vel = new Vector2(10f * player.flipDirection, 0f);
-        weapon.thrownBy = player;
-        weapon.ChangeMode(Weapon.Mode.Thrown);
-        scene.room.AddObject(weapon);
+        scene.Throw(weapon);
         string bonus = "";
         if (weapon is Spear spear)
         {
-            player.ThrownSpear(spear);
+            scene.player.ThrownSpear(spear);
             bonus = $"damage bonus {spear.spearDamageBonus}, ";
         }
         Console.WriteLine($"throw {weapon.GetType().Name}: {bonus}vel {weapon.firstChunk.vel}");

@@ -16,17 +16,17 @@ public class BranchTests
         Assert.Equal(40, player.stun);
         Assert.Equal(1f, new Lizard(scene.NewCreature(), scene.world).spawnDataEvil);
         Assert.Equal(Player.ObjectGrabability.BigOneHand, player.Grabability(new Spear(null, scene.world)));
-        Spear spear = Mod.Thrown(scene, player, () => new Spear(null, scene.world));
+        Spear spear = scene.Throw(new Spear(null, scene.world));
         player.ThrownSpear(spear);
         Assert.Equal(0.75f, spear.spearDamageBonus);
         Assert.Equal(10f, spear.firstChunk.vel.x);
-        Rock rock = Mod.Thrown(scene, player, () => new Rock(null, scene.world));
+        Rock rock = scene.Throw(new Rock(null, scene.world));
         Assert.Equal(new[] { 5f, 4f, 3f, 2f }, scene.graphics.tail.Select(t => t.rad));
         Assert.Equal(PlayerGraphics.GameSpriteCount, scene.sLeaser.sprites.Length);
 
         player.bodyMode = Player.BodyModeIndex.Swimming;
         player.firstChunk.vel = new Vector2(10f, 0f);
-        Mod.GrabPlayer(scene);
+        scene.GrabPlayer();
         scene.Frame("d", "l", "k");
         scene.Frame("g");
         Assert.Equal(10f, player.firstChunk.vel.x);
@@ -57,7 +57,7 @@ public class BranchTests
         scene.Frame("k");
         Assert.Empty(scene.room.updateList.OfType<Explosion>());
 
-        Lizard lizard = Mod.GrabPlayer(scene);
+        Lizard lizard = scene.GrabPlayer();
         scene.Frame("g");
         Assert.Empty(scene.room.updateList.OfType<Spear>());
 
@@ -73,7 +73,8 @@ public class BranchTests
     {
         Scene scene = Mod.Start();
         Lizard lizard = new Lizard(scene.NewCreature(), scene.world);
-        Rock rock = Mod.Thrown(scene, lizard, () => new Rock(null, scene.world));
+        Rock rock = scene.Throw(new Rock(null, scene.world));
+        rock.thrownBy = lizard;
         scene.Frame();
         Assert.Equal(10f, rock.firstChunk.vel.x);
     }

@@ -54,7 +54,7 @@ public class JobTests
     public void J5_SpearThrow()
     {
         Scene scene = Mod.Start();
-        Spear spear = Mod.Thrown(scene, scene.player, () => new Spear(null, scene.world));
+        Spear spear = scene.Throw(new Spear(null, scene.world));
         scene.player.ThrownSpear(spear);
         Assert.Equal(1.85f, spear.spearDamageBonus);
         Assert.Equal(14f, spear.firstChunk.vel.x, 4);
@@ -64,7 +64,7 @@ public class JobTests
     public void J6_KBlastsOutOfAGrab()
     {
         Scene scene = Mod.Start();
-        Mod.GrabPlayer(scene);
+        scene.GrabPlayer();
         string printed = Mod.Printed(() => scene.Frame("k"));
         Assert.Equal(scene.player.mainBodyChunk.pos, Assert.Single(scene.room.updateList.OfType<Explosion>()).pos);
         Assert.Single(scene.room.updateList.OfType<ExplosionSpikes>());
@@ -118,8 +118,8 @@ public class JobTests
     public void J10_ThrownRocksAndBombsGainSpeed()
     {
         Scene scene = Mod.Start();
-        Rock rock = Mod.Thrown(scene, scene.player, () => new Rock(null, scene.world));
-        ScavengerBomb bomb = Mod.Thrown(scene, scene.player, () => new ScavengerBomb(null, scene.world));
+        Rock rock = scene.Throw(new Rock(null, scene.world));
+        ScavengerBomb bomb = scene.Throw(new ScavengerBomb(null, scene.world));
         scene.Frame();
         scene.Frame();
         Assert.Equal(10f * 1.05f * 1.05f, rock.firstChunk.vel.x, 4);

@@ -32,22 +32,6 @@ static class Mod
         return new Scene(character);
     }
 
-    public static Lizard GrabPlayer(Scene scene)
-    {
-        var lizard = new Lizard(scene.NewCreature(), scene.world);
-        scene.player.grabbedBy.Add(new Creature.Grasp(lizard, scene.player));
-        return lizard;
-    }
-
-    public static T Thrown<T>(Scene scene, Creature by, Func<T> make) where T : Weapon
-    {
-        T weapon = make();
-        weapon.firstChunk.vel = new Vector2(10f, 0f);
-        weapon.thrownBy = by;
-        scene.room.AddObject(weapon);
-        return weapon;
-    }
-
     // What the action prints, to standard output and error.
     public static string Printed(Action action)
     {
