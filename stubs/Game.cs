@@ -72,6 +72,7 @@ public class Room
 {
     public World world;
     public List<UpdatableAndDeletable> updateList = new List<UpdatableAndDeletable>();
+    public AbstractRoom abstractRoom = new AbstractRoom();
 
     public Room(World world)
     {
@@ -101,6 +102,14 @@ public class Room
             obj.graphicsModule?.Update();
         }
     }
+}
+
+// The entities that the world keeps for a room.
+public class AbstractRoom
+{
+    public List<AbstractPhysicalObject> entities = new List<AbstractPhysicalObject>();
+
+    public void AddEntity(AbstractPhysicalObject ent) => entities.Add(ent);
 }
 
 public class UpdatableAndDeletable

@@ -163,6 +163,7 @@ public class JobTests
     public void J14_Whiskers()
     {
         Scene scene = Mod.Start();
+        SecondPlayer(scene);
         FSprite[] whiskers = scene.sLeaser.sprites.Skip(PlayerGraphics.GameSpriteCount).ToArray();
         Assert.Equal(6, whiskers.Length);
         Assert.All(whiskers, w => Assert.Equal("BackgroundShortcuts", w.container.name));
@@ -207,12 +208,14 @@ public class JobTests
         Scene scene = Mod.Start();
         TailSegment[] tail = scene.graphics.tail;
         scene.player.bodyMode = Player.BodyModeIndex.Swimming;
+        SecondPlayer(scene).bodyMode = Player.BodyModeIndex.Swimming;
         float[] pushes = new float[10];
         for (int frame = 0; frame < pushes.Length; frame++)
         {
             float tip = tail[3].vel.x, root = tail[0].vel.x;
             scene.Frame();
             pushes[frame] = tail[3].vel.x - tip;
+            Assert.Equal(-2f * Mathf.Sin(0.5f * (frame + 1)), pushes[frame], 3);
             Assert.True(Math.Abs(pushes[frame]) > Math.Abs(tail[0].vel.x - root));
         }
         Assert.Contains(pushes, push => push > 0f);
@@ -222,5 +225,14 @@ public class JobTests
         Vector2[] before = tail.Select(t => t.vel).ToArray();
         scene.Frame();
         Assert.Equal(before, tail.Select(t => t.vel));
+    }
+
+    // A second Wanderer in the same room, as in co-op, with its graphics and sprites.
+    static Player SecondPlayer(Scene scene)
+    {
+        var other = new Player(scene.NewCreature(), scene.world);
+        scene.room.AddObject(other);
+        new RoomCamera.SpriteLeaser(new PlayerGraphics(other), scene.camera);
+        return other;
     }
 }

@@ -40,7 +40,7 @@ namespace The_Wanderer
 
     public partial class SimpleSwimTail
     {
-        private int swimFrame;
+        private readonly ConditionalWeakTable<PlayerGraphics, StrongBox<int>> swimFrames = new ConditionalWeakTable<PlayerGraphics, StrongBox<int>>();
 
         private void UpdateTailInWater(On.PlayerGraphics.orig_Update orig, PlayerGraphics self)
         {
@@ -49,8 +49,8 @@ namespace The_Wanderer
             if (playerFlag)
             {
                 // A push across the body that swings back and forth over the frames and grows
-                // toward the tip, like a fin.
-                swimFrame++;
+                // toward the tip, like a fin; each graphics module counts its own frames.
+                int swimFrame = ++swimFrames.GetOrCreateValue(self).Value;
                 Vector2 along = RWCustom.Custom.DirVec(self.player.bodyChunks[1].pos, self.player.bodyChunks[0].pos);
                 Vector2 side = new Vector2(-along.y, along.x) * Mathf.Sin(swimFrame * 0.5f);
                 for (int i = 0; i < self.tail.Length; i++)

@@ -323,7 +323,7 @@ namespace The_Wanderer
             // For this character a throwing skill of 3 replaces the game's spear throw handling
             // with a fixed 1.85 damage bonus and 40% more horizontal speed; at any other skill
             // level the game's own handling runs unchanged.
-            if (self.slugcatStats.throwingSkill == 3)
+            if (self.slugcatStats.throwingSkill == 3 && self.slugcatStats.name == YourSlugID)
             {
                 bool playerFlag = self.slugcatStats.name == YourSlugID;
                 if (playerFlag)
@@ -666,7 +666,7 @@ namespace The_Wanderer
     public class skin
     {
         public int whiskersprite;
-        public Whiskers whiskers;
+        public ConditionalWeakTable<PlayerGraphics, Whiskers> whiskers = new ConditionalWeakTable<PlayerGraphics, Whiskers>();
 
         public void Hook()
         {
@@ -687,11 +687,11 @@ namespace The_Wanderer
 
             orig(self);
             bool playerFlag = self.player.slugcatStats.name == Plugin.YourSlugID;
-            // whiskers is null until the first InitiateSprites call for this character, so Update
-            // and Draw skip until the sprites exist.
-            if (this.whiskers != null && playerFlag)
+            // Each graphics module has its whiskers from its first InitiateSprites call for this
+            // character, so Update and Draw skip until the sprites exist.
+            if (this.whiskers.TryGetValue(self, out Whiskers whisker) && playerFlag)
             {
-                this.whiskers.Update();
+                whisker.Update();
             }
 
 
@@ -745,7 +745,8 @@ namespace The_Wanderer
 
                 }
 
-                this.whiskers = new Whiskers(self, this.whiskersprite);
+                this.whiskers.Remove(self);
+                this.whiskers.Add(self, new Whiskers(self, this.whiskersprite));
 
                 // A second AddToContainer call is needed because the appended sprites were not yet
                 // present when orig placed the sprites.
@@ -767,7 +768,7 @@ namespace The_Wanderer
             orig(self, sLeaser, rCam, timeStacker, camPos);
 
             bool playerFlag = self.player.slugcatStats.name == Plugin.YourSlugID;
-            if (this.whiskers != null && playerFlag)
+            if (this.whiskers.TryGetValue(self, out Whiskers whisker) && playerFlag)
             {
 
 
@@ -779,7 +780,7 @@ namespace The_Wanderer
 
 
 
-                this.whiskers.DrawSprites(sLeaser, rCam, timeStacker, camPos);
+                whisker.DrawSprites(sLeaser, rCam, timeStacker, camPos);
 
 
             }
@@ -829,6 +830,9 @@ namespace The_Wanderer
                 player.room.world.game.GetNewID(), // 获取新的唯一 ID
                 false, true // 不是爆炸矛，是电矛
             );
+
+            // 登记到房间的抽象实体中
+            player.room.abstractRoom.AddEntity(spear);
 
             // 将长矛实体化到玩家所在房间中
             spear.RealizeInRoom();
