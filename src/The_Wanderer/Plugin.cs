@@ -96,9 +96,9 @@ namespace The_Wanderer
             // The first orig call's result is discarded; orig still runs twice for every object.
             orig(self, obj);
 
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
             {
                 if (obj is Spear)
                 {
@@ -114,9 +114,9 @@ namespace The_Wanderer
         private void Player_LungUpdate(On.Player.orig_LungUpdate orig, Player self)
         {
             orig(self);
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
             {
                 // Runs after orig on every lung update and overwrites the stat each time, so other
                 // changes to lungsFac for this character do not persist.
@@ -128,9 +128,9 @@ namespace The_Wanderer
         private void shortrock(On.Player.orig_Update orig, Player self, bool eu)
         {
             orig(self, eu);
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
             {
 
 
@@ -138,14 +138,14 @@ namespace The_Wanderer
                 // Scans every updatable object in the room each frame, so a thrown rock or bomb
                 // gains 5% speed per frame while thrownBy still points at this player; 10 frames
                 // gives about 1.63 times the launch speed.
-                foreach (var abstractPhysicalObject in self.room.updateList)
+                foreach (var updatable in self.room.updateList)
                 {
 
 
                     // The 'as' casts return null for anything that is not a rock or scavenger
                     // bomb, so other entries are skipped.
-                    Rock rock = abstractPhysicalObject as Rock;
-                    ScavengerBomb ScavengerBomb = abstractPhysicalObject as ScavengerBomb;
+                    Rock rock = updatable as Rock;
+                    ScavengerBomb bomb = updatable as ScavengerBomb;
 
                     if (rock != null && rock.thrownBy == self && self.slugcatStats.name == YourSlugID)
                     {
@@ -153,14 +153,14 @@ namespace The_Wanderer
                         physicalObject.firstChunk.vel *= 1.05f;
                     }
 
-                    if (ScavengerBomb != null && self.slugcatStats.name == YourSlugID)
+                    if (bomb != null && self.slugcatStats.name == YourSlugID)
                     {
 
 
 
-                        if (ScavengerBomb.thrownBy == self && self.slugcatStats.name == YourSlugID)
+                        if (bomb.thrownBy == self && self.slugcatStats.name == YourSlugID)
                         {
-                            PhysicalObject physicalObject = (PhysicalObject)ScavengerBomb;
+                            PhysicalObject physicalObject = (PhysicalObject)bomb;
                             physicalObject.firstChunk.vel *= 1.05f;
                         }
 
@@ -180,9 +180,9 @@ namespace The_Wanderer
         private void zidan(On.Player.orig_Update orig, Player self, bool eu)
         {
             orig(self, eu);
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
             {
                 // Holding L keeps the mushroom effect at full strength; releasing it resets the
                 // effect to zero every frame.
@@ -200,18 +200,18 @@ namespace The_Wanderer
         private void Yundong(On.Player.orig_Update orig, Player self, bool eu)
         {
             orig(self, eu);
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
             {
                 // Each held direction key multiplies velocity again every frame while swimming, so
                 // holding D for 30 frames scales horizontal speed by about 1.81.
                 bool InSwim = self.bodyMode == Player.BodyModeIndex.Swimming;//In swim
                 // The checks compare the current animation each frame, so a rocket jump or flip
                 // gains speed compounding over its whole duration, not just once.
-                bool InP1 = self.animation == Player.AnimationIndex.RocketJump;
-                bool InP2 = self.animation == Player.AnimationIndex.Flip;
-                bool InP3 = self.animation == Player.AnimationIndex.ZeroGSwim;
+                bool InRocketJump = self.animation == Player.AnimationIndex.RocketJump;
+                bool InFlip = self.animation == Player.AnimationIndex.Flip;
+                bool InZeroGSwim = self.animation == Player.AnimationIndex.ZeroGSwim;
 
                 if (InSwim && UnityEngine.Input.GetKey("d")) {
                     self.firstChunk.vel.x *= 1.02f;
@@ -248,7 +248,7 @@ namespace The_Wanderer
 
                 // Rocket jumps gain 8% vertical speed per frame; over 10 frames that is about 2.16
                 // times.
-                if (InP1) { 
+                if (InRocketJump) { 
                     self.firstChunk.vel.y *= 1.08f;
                     self.firstChunk.vel.x *= 1.02f;
 
@@ -256,13 +256,13 @@ namespace The_Wanderer
 
                 // Flips gain 10% horizontal speed per frame, making them the strongest horizontal
                 // boost here.
-                if (InP2)
+                if (InFlip)
                 {
                     self.firstChunk.vel.y *= 1.08f;
                     self.firstChunk.vel.x *= 1.1f;
 
                 }
-                if (InP3)
+                if (InZeroGSwim)
                 {
                     self.mainBodyChunk.vel *= 1f;
 
@@ -283,9 +283,9 @@ namespace The_Wanderer
 
             // For this character orig is never called, so no stun value is applied and stun is
             // forced to zero whatever st is.
-            bool Sself = self.slugcatStats.name == YourSlugID;
+            bool playerFlag = self.slugcatStats.name == YourSlugID;
 
-            if (Sself)
+            if (playerFlag)
 
             {
 
