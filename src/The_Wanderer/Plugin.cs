@@ -479,41 +479,41 @@ namespace The_Wanderer
         /// Indices 0 to 2 form the left whiskers and 3 to 5 the right; the array's second index
         /// holds current position, previous position and velocity.
         /// </summary>
-        public Whiskers(PlayerGraphics pGraphisc, int startSprite)
+        public Whiskers(PlayerGraphics pGraphics, int startSprite)
         {
-            this.PlayerGraphics = pGraphisc;
+            this.PlayerGraphics = pGraphics;
             this.startSprite = startSprite;
             this.tipPoints = new Vector2[6, 3];
 
             for (int i = 0; i < 6; i++)
             {
-                int CelarRot;
+                int rotation;
                 if (i == 0)
                 {
 
-                    CelarRot = 80;
+                    rotation = 80;
                 }
                 else if (i == 1)
                 {
 
-                    CelarRot = 100;
+                    rotation = 100;
                 }
                 else if (i == 2)
                 {
 
-                    CelarRot = 120;
+                    rotation = 120;
                 }
                 else if (i == 3)
                 {
-                    CelarRot = -80;
+                    rotation = -80;
                 }
                 else if (i == 4)
                 {
-                    CelarRot = -100;
+                    rotation = -100;
                 }
                 else
                 {
-                    CelarRot = -120;
+                    rotation = -120;
                 }
 
                 int sideMulti;
@@ -527,8 +527,8 @@ namespace The_Wanderer
                 }
                 // Each whisker root sits 4 units left or right of the head, and its tip sits 15
                 // units out along a fixed angle.
-                Vector2 lastPos = 4f * Vector2.right;
-                this.tipPoints[i, 0] = this.PlayerGraphics.head.pos + sideMulti * lastPos + 15f * RWCustom.Custom.DegToVec((float)CelarRot);
+                Vector2 rootOffset = 4f * Vector2.right;
+                this.tipPoints[i, 0] = this.PlayerGraphics.head.pos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec((float)rotation);
                 // Whiskers start at rest; the previous position stays at its default until the
                 // first Update copies it over.
                 this.tipPoints[i, 2] = Vector2.zero;
@@ -551,36 +551,36 @@ namespace The_Wanderer
             {
                 sideMulti = 1;
             }
-            Vector2 lastPos = 4f * Vector2.right;
-            int CelarRot;
+            Vector2 rootOffset = 4f * Vector2.right;
+            int rotation;
             if (index == 0)
             {
 
-                CelarRot = 80;
+                rotation = 80;
             }
             else if (index == 1)
             {
 
-                CelarRot = 100;
+                rotation = 100;
             }
             else if (index == 2)
             {
 
-                CelarRot = 120;
+                rotation = 120;
             }
             else if (index == 3)
             {
-                CelarRot = -80;
+                rotation = -80;
             }
             else if (index == 4)
             {
-                CelarRot = -100;
+                rotation = -100;
             }
             else
             {
-                CelarRot = -120;
+                rotation = -120;
             }
-            return headpos + sideMulti * lastPos + 15f * RWCustom.Custom.DegToVec((float)CelarRot);
+            return headpos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec((float)rotation);
         }
 
         public void Update()
@@ -632,18 +632,18 @@ namespace The_Wanderer
                 {
                     sideMulti = 1;
                 }
-                Vector2 lastPos = 4f * Vector2.right;
+                Vector2 rootOffset = 4f * Vector2.right;
 
 
 
                 // The sprite is anchored at the interpolated head position, and rotation points it
                 // toward the interpolated tip so motion stays smooth between physics frames.
-                Vector2 vector = Vector2.Lerp(this.PlayerGraphics.head.lastPos, this.PlayerGraphics.head.pos, timeStacker) - camPos
-                    + (float)sideMulti * lastPos;
-                sLeaser.sprites[this.startSprite + i].SetPosition(vector);
+                Vector2 rootPos = Vector2.Lerp(this.PlayerGraphics.head.lastPos, this.PlayerGraphics.head.pos, timeStacker) - camPos
+                    + (float)sideMulti * rootOffset;
+                sLeaser.sprites[this.startSprite + i].SetPosition(rootPos);
 
-                Vector2 headsd = Vector2.Lerp(this.tipPoints[i, 1], this.tipPoints[i, 0], timeStacker) - camPos - vector;
-                sLeaser.sprites[this.startSprite + i].rotation = RWCustom.Custom.VecToDeg(headsd);
+                Vector2 toTip = Vector2.Lerp(this.tipPoints[i, 1], this.tipPoints[i, 0], timeStacker) - camPos - rootPos;
+                sLeaser.sprites[this.startSprite + i].rotation = RWCustom.Custom.VecToDeg(toTip);
             }
         }
 
@@ -697,10 +697,10 @@ namespace The_Wanderer
 
         }
 
-        private void PlayerGraphics_AddToContainer(On.PlayerGraphics.orig_AddToContainer orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner)
+        private void PlayerGraphics_AddToContainer(On.PlayerGraphics.orig_AddToContainer orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer)
         {
-            orig(self, sLeaser, rCam, newContatiner);
-            FContainer Background = rCam.ReturnFContainer("BackgroundShortcuts");
+            orig(self, sLeaser, rCam, newContainer);
+            FContainer background = rCam.ReturnFContainer("BackgroundShortcuts");
             // The bounds check guards against the AddToContainer call that orig makes during
             // InitiateSprites, which happens before the whisker sprites are appended.
             bool flag = this.whiskersprite > 0 && this.whiskersprite < sLeaser.sprites.Length && self.player.slugcatStats.name == Plugin.YourSlugID;
@@ -710,7 +710,7 @@ namespace The_Wanderer
                 // 添加到self里
                 for (int i = 0; i < 6; i++)
                 {
-                    Background.AddChild(sLeaser.sprites[this.whiskersprite + i]);
+                    background.AddChild(sLeaser.sprites[this.whiskersprite + i]);
                 }
             }
         }
