@@ -149,8 +149,7 @@ namespace The_Wanderer
 
                     if (rock != null && rock.thrownBy == self && self.slugcatStats.name == YourSlugID)
                     {
-                        PhysicalObject physicalObject = (PhysicalObject)rock;
-                        physicalObject.firstChunk.vel *= 1.05f;
+                        rock.firstChunk.vel *= 1.05f;
                     }
 
                     if (bomb != null && self.slugcatStats.name == YourSlugID)
@@ -160,8 +159,7 @@ namespace The_Wanderer
 
                         if (bomb.thrownBy == self && self.slugcatStats.name == YourSlugID)
                         {
-                            PhysicalObject physicalObject = (PhysicalObject)bomb;
-                            physicalObject.firstChunk.vel *= 1.05f;
+                            bomb.firstChunk.vel *= 1.05f;
                         }
 
                     }
@@ -329,8 +327,7 @@ namespace The_Wanderer
                 if (playerFlag)
                 {
                     spear.spearDamageBonus = 1.85f;
-                    BodyChunk firstChunk = spear.firstChunk;
-                    firstChunk.vel.x *= 1.4f;
+                    spear.firstChunk.vel.x *= 1.4f;
                 }
 
             }
@@ -352,7 +349,7 @@ namespace The_Wanderer
             orig(self, abstractCreature, world);
             // Caps lizard aggression at the game-wide SlugBase value; lizards already below it
             // keep their own value.
-            if (Plugin.MeanLizards.TryGet(world.game, out var v))
+            if (MeanLizards.TryGet(world.game, out var v))
             {
                 self.spawnDataEvil = Mathf.Min(self.spawnDataEvil, v);
             }
@@ -528,7 +525,7 @@ namespace The_Wanderer
                 // Each whisker root sits 4 units left or right of the head, and its tip sits 15
                 // units out along a fixed angle.
                 Vector2 rootOffset = 4f * Vector2.right;
-                this.tipPoints[i, 0] = this.PlayerGraphics.head.pos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec((float)rotation);
+                this.tipPoints[i, 0] = this.PlayerGraphics.head.pos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec(rotation);
                 // Whiskers start at rest; the previous position stays at its default until the
                 // first Update copies it over.
                 this.tipPoints[i, 2] = Vector2.zero;
@@ -580,7 +577,7 @@ namespace The_Wanderer
             {
                 rotation = -120;
             }
-            return headpos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec((float)rotation);
+            return headpos + sideMulti * rootOffset + 15f * RWCustom.Custom.DegToVec(rotation);
         }
 
         public void Update()
@@ -639,7 +636,7 @@ namespace The_Wanderer
                 // The sprite is anchored at the interpolated head position, and rotation points it
                 // toward the interpolated tip so motion stays smooth between physics frames.
                 Vector2 rootPos = Vector2.Lerp(this.PlayerGraphics.head.lastPos, this.PlayerGraphics.head.pos, timeStacker) - camPos
-                    + (float)sideMulti * rootOffset;
+                    + sideMulti * rootOffset;
                 sLeaser.sprites[this.startSprite + i].SetPosition(rootPos);
 
                 Vector2 toTip = Vector2.Lerp(this.tipPoints[i, 1], this.tipPoints[i, 0], timeStacker) - camPos - rootPos;
@@ -740,8 +737,8 @@ namespace The_Wanderer
                     sLeaser.sprites[this.whiskersprite + i] = new FSprite("LizardScaleA0", true);
                     sLeaser.sprites[this.whiskersprite + i].scaleY = 1f;
                     // A negative scaleX mirrors the left-side whiskers.
-                    sLeaser.sprites[this.whiskersprite + i].scaleX = 0.4f * (float)sideMulti;
-                    sLeaser.sprites[this.whiskersprite + 0 + i].anchorY = 0.1f;
+                    sLeaser.sprites[this.whiskersprite + i].scaleX = 0.4f * sideMulti;
+                    sLeaser.sprites[this.whiskersprite + i].anchorY = 0.1f;
 
                 }
 
@@ -806,7 +803,7 @@ namespace The_Wanderer
 
                 if (self.slugcatStats.name != Plugin.YourSlugID) return;
                 // Spawning is blocked while dead, outside a room, or held by something.
-                if (!(self.room != null) || self.dead || self.grabbedBy.Count > 0) return;
+                if (self.room == null || self.dead || self.grabbedBy.Count > 0) return;
 
                 // 按 G 生成携带电击的矛
                 if (Input.GetKeyDown(KeyCode.G))
