@@ -599,7 +599,7 @@ namespace The_Wanderer
 
                     //重力
                     tipPoints[i, 2].y -= 0.3f * this.PlayerGraphics.owner.gravity;
-                    // 1. 计算一系列方向向量和距离
+                    // 计算一系列方向向量和距离
                     Vector2 dirToTarget = RWCustom.Custom.DirVec(tipPoints[i, 0], IdealWhiskerpos(i, pos));
                     float distToTarget = RWCustom.Custom.Dist(tipPoints[i, 0], IdealWhiskerpos(i, pos));
 
