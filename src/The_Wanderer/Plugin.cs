@@ -321,13 +321,17 @@ namespace The_Wanderer
             // For this character a throwing skill of 3 replaces the game's spear throw handling
             // with a fixed 1.85 damage bonus and 40% more horizontal speed; at any other skill
             // level the game's own handling runs unchanged.
-            if (self.slugcatStats.throwingSkill == 3 && self.slugcatStats.name == YourSlugID)
+            if (self.slugcatStats.throwingSkill == 3)
             {
                 bool playerFlag = self.slugcatStats.name == YourSlugID;
                 if (playerFlag)
                 {
                     spear.spearDamageBonus = 1.85f;
                     spear.firstChunk.vel.x *= 1.4f;
+                }
+                else
+                {
+                    orig(self, spear);
                 }
 
             }
